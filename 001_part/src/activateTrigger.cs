@@ -4,6 +4,7 @@ using UnityEngine;
 public partial class activateTrigger : MonoBehaviour {
 
 	//this variable saves a reference to Unity Animator component
+	public Animator animator;
 	public virtual void Start () 
 	{
 		// Looked up once here; if the object has no Animator this cast yields null and every

@@ -4,6 +4,7 @@ using UnityEngine;
 public partial class activateTrigger2 : MonoBehaviour {
 
 	//this variable saves a reference to Unity Animator component
+	public Animator animator;
 	public virtual void Start () 
 	{
 		// Same lookup as activateTrigger; a missing Animator makes Update throw every frame.

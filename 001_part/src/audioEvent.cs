@@ -6,6 +6,9 @@ public partial class audioEvent : MonoBehaviour {
 	//Using this to study how to play sound from animation clips. Not sure this is a proper way of doing this.
 	//https://docs.unity3d.com/Manual/animeditor-AddingEvents.html
 
+	public AudioClip sleepingAudio, wakesUpAudio, awakeAudio, wavesAudio, eatsAudio, tickleLeftAudio, tickleRightAudio,
+		fallingAsleepAudio, wavingLoopAudio, NdpAudio, heartsAudio, chinaAudio;
+
 	public virtual void playSleepingAudio () {
 		// Each method is called by name from an animation event, so renaming one breaks the clip's
 		// event silently.
