@@ -143,7 +143,7 @@ namespace UnityEngine
         static List<Timer> sTimers = new List<Timer>();
         static List<Routine> sRoutines = new List<Routine>();
         static List<KeyValuePair<string, bool>> sPendingLoads = new List<KeyValuePair<string, bool>>();
-        static int sFrame;
+        static int sFrame; // frames begun
 
         /// <summary>Each scene's builder, under the name the scripts load.</summary>
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -193,6 +193,7 @@ namespace UnityEngine
         /// <summary>Awake, Start, Update, due invokes and coroutines, then pending loads; then the clock steps.</summary>
         public static void Frame()
         {
+            sFrame++;
             MonoBehaviour[] live = FindAll<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy).ToArray();
             foreach (MonoBehaviour b in live) if (!b.mAwoken) { b.mAwoken = true; b.Call("Awake"); }
             foreach (MonoBehaviour b in live) if (!b.mStarted && b.gameObject.activeInHierarchy) { b.mStarted = true; b.Call("Start"); }
@@ -223,7 +224,6 @@ namespace UnityEngine
             Input.keys.Clear();
             Input.touches.Clear();
             Input.mouseDown = false;
-            sFrame++;
             Time.time = Time.realtimeSinceStartup = sFrame * 0.1f;
         }
     }
