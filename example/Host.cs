@@ -141,10 +141,10 @@ public static class Host
         for (int i = 0; i < 4; i++)
         {
             GameObject pose = Child("Animation" + (i + 1), target);
-            scanner.mAnimators[i] = pose.AddComponent<ARAnimator>();
-            scanner.mAnimators[i].m_Animators = new[] { pose.AddComponent<Animator>() };
-            scanner.mAnimators[i].m_DefaultState = "idle";
-            scanner.mAnimators[i].m_Trigger = "play";
+            ARAnimator poser = scanner.mAnimators[i] = pose.AddComponent<ARAnimator>();
+            poser.m_Animators = new[] { pose.AddComponent<Animator>() };
+            poser.m_DefaultState = "idle";
+            poser.m_Trigger = "play";
         }
         scanner.mAnimators[0].gameObject.AddComponent<AnimationScript>().mImageTarget = scanner;
         ARCamera().gameObject.AddComponent<CameraImageAccess>().mImageTarget = scanner;
@@ -167,15 +167,17 @@ public static class Host
         {
             GameObject hit = Child(names[i], panda);
             Box(hit, x[i], y[i]);
-            hit.AddComponent<IntHitTarget>().m_Animator = animator;
-            hit.GetComponent<IntHitTarget>().m_ImageTarget = imageTarget;
+            IntHitTarget hitTarget = hit.AddComponent<IntHitTarget>();
+            hitTarget.m_Animator = animator;
+            hitTarget.m_ImageTarget = imageTarget;
         }
         Camera camera = ARCamera();
         camera.gameObject.AddComponent<IntGesture>().mImageTarget = imageTarget;
         GameObject load = new GameObject("Load");
         Box(load, 600, 40);
-        load.AddComponent<TestLoadScene>().mCamera = camera;
-        load.GetComponent<TestLoadScene>().m_LevelName = "exp_PrizeScan";
+        TestLoadScene loader = load.AddComponent<TestLoadScene>();
+        loader.mCamera = camera;
+        loader.m_LevelName = "exp_PrizeScan";
         Selector("Interactive");
     }
 
