@@ -54,6 +54,8 @@ public class InteractiveTests
         output = Capture(() => Host.Command("track lost"));
         Assert.True(Panda().GetComponent<AudioSource>().mute);
         Assert.Contains("activity.onAvatarDisplayed(NO)", output);
+        Run("editor", "ARpanda_Xmas_wip02", "track found");
+        Assert.False(Panda().GetComponent<AudioSource>().mute);
     }
 
     [Fact]

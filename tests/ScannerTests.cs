@@ -89,6 +89,8 @@ public class ScannerTests
             Assert.True(idle >= 0 && idle < output.IndexOf("Animation" + expected + ": state play"));
             Assert.Contains("activity.onTicketDetermined({\"response\":\"1\",\"animation\":\"" + expected + "\"", output);
         }
+        Run("editor", "exp_PrizeScan", "track found", Mock(Winner));
+        Assert.True(Shown(1));
     }
 
     [Fact]

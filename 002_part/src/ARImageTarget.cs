@@ -377,7 +377,7 @@ public class ARImageTarget : MonoBehaviour, ITrackableEventHandler
         mPlatformLink.DebugLog("particulars = " + str);
         mParticulars = JSON.Parse(str);
     }
-    private PlatformLink mPlatformLink;
+    private PlatformLink mPlatformLink = new PlatformLink();
 
 
     /// <summary>

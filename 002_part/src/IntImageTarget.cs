@@ -13,7 +13,7 @@ public class IntImageTarget : MonoBehaviour, ITrackableEventHandler
 {
 	
     private AudioSource[] mAudioSources;
-    private PlatformLink mPlatformLink;
+    private PlatformLink mPlatformLink = new PlatformLink();
 
 
     private bool mScreenshot = false;
