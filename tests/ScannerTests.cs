@@ -105,6 +105,11 @@ public class ScannerTests
         Assert.True(Shown(1));
         Assert.False(Shown(4));
         Assert.Contains("activity.onTicketDetermined({\"response\":\"1\",\"animation\":\"1\"", output);
+        MICheckWinner checker = new MICheckWinner();
+        checker.SetController(GameObject.Find("ImageTarget").GetComponent<ARImageTarget>());
+        output = Capture(() => { checker.Execute("{\"code\":\"LOSE-2\"," + Url(port) + "}"); checker.Execute("{\"code\":\"WIN-1\"," + Url(port) + "}"); Host.Command("wait 0.1"); });
+        Assert.Contains("activity.onTicketDetermined({\"response\":\"1\",\"animation\":\"4\"", output);
+        Assert.Contains("activity.onTicketDetermined({\"response\":\"1\",\"animation\":\"1\"", output);
     }
 
     [Fact]

@@ -59,11 +59,14 @@ public class MICheckWinner : ICheckWinner
 
 	public IEnumerator WaitForData ()
 	{
-		yield return mDownloader;
-		if (mDownloader.text != null) {
-			Debug.Log ("response = " + mDownloader.text);
+		// This request's own downloader and code, as a later Execute replaces the fields.
+		WWW downloader = mDownloader;
+		string code = mCurrentCode;
+		yield return downloader;
+		if (downloader.text != null) {
+			Debug.Log ("response = " + downloader.text);
 
-			JSONNode J = JSON.Parse (mDownloader.text);  
+			JSONNode J = JSON.Parse (downloader.text);  
 
 			Debug.Log ("responseJ= " + (string)J);
 
@@ -71,7 +74,7 @@ public class MICheckWinner : ICheckWinner
 			// A null controller means SetController(null) detached this checker, so the response
 			// is dropped.
 			if (mController != null) {
-				mController.SendMessage ("OnJSONAcquired", new MICheckResult (mCurrentCode, mDownloader.text, J));
+				mController.SendMessage ("OnJSONAcquired", new MICheckResult (code, downloader.text, J));
 			}
 		}
 		mDownloader = null;
