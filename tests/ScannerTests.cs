@@ -147,7 +147,7 @@ public class ScannerTests
     [Fact]
     public void ATargetBackWithinTwoSecondsKeepsItsCodeAndAnimator()
     {
-        string output = Run("android", "exp_PrizeScan", "track found", "qr A-1", "wait 0.5", Mock(Winner), "track lost", "wait 1", "track found", "wait 2");
+        string output = Run("android", "exp_PrizeScan", "track found", "qr A-1", "wait 0.5", Mock(Winner), "track lost", "wait 1", "track found", "wait 0.5", "track lost", "wait 1", "track found", "wait 2");
         Assert.True(Shown(1));
         Assert.DoesNotContain("onReset", output);
         Assert.Equal(1, Count(output, "requestForParticulars(A-1)"));

@@ -286,8 +286,9 @@ public class ARImageTarget : MonoBehaviour, ITrackableEventHandler
     {
         mTracking = false;
 
-        // The reset runs 2 s later and only if tracking has not returned. A dropout shorter than
-        // that keeps the animation and the current code.
+        // The reset runs 2 s after the latest loss and only if tracking has not returned. A dropout
+        // shorter than that keeps the animation and the current code.
+        CancelInvoke("LostTrackEnd");
         Invoke("LostTrackEnd", 2.0f);
 
 

@@ -109,9 +109,11 @@ namespace UnityEngine
     {
         internal bool mAwoken, mStarted;
 
-        public void Invoke(string methodName, float time) { PlayerLoop.Schedule(this, () => Call(methodName), time, 0); }
+        public void Invoke(string methodName, float time) { PlayerLoop.Schedule(this, () => Call(methodName), time, 0, methodName); }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Schedule(this, () => Call(methodName), time, repeatRate); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Schedule(this, () => Call(methodName), time, repeatRate, methodName); }
+
+        public void CancelInvoke(string methodName) { PlayerLoop.Cancel(this, methodName); }
 
         /// <summary>Runs the routine up to its first yield now; the loop resumes it on later frames.</summary>
         public void StartCoroutine(IEnumerator routine) { PlayerLoop.Step(this, routine); }
@@ -136,7 +138,7 @@ namespace UnityEngine
     /// <summary>The host's side of the engine: scene builders, loading and the frames.</summary>
     public static class PlayerLoop
     {
-        class Timer { public MonoBehaviour owner; public Action action; public float due, repeat; }
+        class Timer { public MonoBehaviour owner; public Action action; public float due, repeat; public string method; }
         class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; }
 
         internal static List<GameObject> sObjects = new List<GameObject>();
@@ -166,10 +168,12 @@ namespace UnityEngine
 
         internal static void LoadAtEndOfFrame(string scene, bool additive) { sPendingLoads.Add(new KeyValuePair<string, bool>(scene, additive)); }
 
-        internal static void Schedule(MonoBehaviour owner, Action action, float delay, float repeat)
+        internal static void Schedule(MonoBehaviour owner, Action action, float delay, float repeat, string method = null)
         {
-            sTimers.Add(new Timer { owner = owner, action = action, due = Time.time + delay, repeat = repeat });
+            sTimers.Add(new Timer { owner = owner, action = action, due = Time.time + delay, repeat = repeat, method = method });
         }
+
+        internal static void Cancel(MonoBehaviour owner, string method) { sTimers.RemoveAll(t => t.owner == owner && t.method == method); }
 
         internal static void Step(MonoBehaviour owner, IEnumerator body)
         {
