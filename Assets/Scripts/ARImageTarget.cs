@@ -130,7 +130,7 @@ public class ARImageTarget : MonoBehaviour, ITrackableEventHandler
                     try
                     {
                         // The buffer dimensions describe the layout of image.Pixels.
-                        BinaryBitmap bitmap = new BinaryBitmap(new com.google.zxing.common.HybridBinarizer(new RGBLuminanceSource(image.Pixels, (int)image.BufferWidth, (int)image.BufferHeight, true)));
+                        BinaryBitmap bitmap = new BinaryBitmap(new com.google.zxing.common.HybridBinarizer(new RGBLuminanceSource(image.Pixels, image.BufferWidth, image.BufferHeight, true)));
 
                         com.google.zxing.Result res;
 
@@ -184,7 +184,7 @@ public class ARImageTarget : MonoBehaviour, ITrackableEventHandler
                         }
 
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // Must clear decoding, or decoding would stop for good.
                         decoding = false;

@@ -56,15 +56,12 @@ public class CameraImageAccess : MonoBehaviour
 
         bool hit;
 
-        bool hitHappened = false;
-
-        Vector3 pos = GetInput(out hit);
+        GetInput(out hit);
         if (hit)
         {
             // The camera stays in trigger mode until AdjustFocus sets continuous autofocus again.
             CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_TRIGGERAUTO);
         }
-        RaycastHit ray1;
 
     }
 

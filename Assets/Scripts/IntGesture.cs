@@ -36,7 +36,6 @@ public class IntGesture : MonoBehaviour
         if (hit)
         {
             Ray ray = Camera.main.ScreenPointToRay(pos);
-            hitInfo = new RaycastHit();
 			hitHappened = Physics.Raycast (ray, out hitInfo);
         }
         if (hitHappened)
