@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 public class IOSLinking : PlatformLink
 {
     [DllImport("__Internal")]
-    extern public static bool _DebugLog(string qrcode);
+    extern public static bool _DebugLog(string text);
 
     [DllImport("__Internal")]
     extern public static bool _RequestForParticular(string qrcode);
@@ -27,7 +27,7 @@ public class IOSLinking : PlatformLink
     extern public static bool _OnReset(string visible);
     
     [DllImport("__Internal")]
-    extern public static bool _OnPhotoAcquired(string visible);
+    extern public static bool _OnPhotoAcquired(string file);
 
     public IOSLinking()
     { 

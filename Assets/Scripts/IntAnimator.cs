@@ -8,7 +8,7 @@ public class IntAnimator : MonoBehaviour
 {
     private Animator[] mAnimators;
 
-    private float time = 0;
+    private float mLastActionTime = 0;
     // Use this for initialization
 
     public Animator m_MainAnimator;
@@ -36,12 +36,12 @@ public class IntAnimator : MonoBehaviour
             anim.SetBool(action, true);
         }
 
-        time = Time.time;
+        mLastActionTime = Time.time;
     }
 
     private void PlayIdle()
     {
-        if (Time.time - time > 10.0f)
+        if (Time.time - mLastActionTime > 10.0f)
         {
 
             mSleeping = true;

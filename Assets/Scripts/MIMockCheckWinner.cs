@@ -28,26 +28,26 @@ public class MIMockCheckWinner : ICheckWinner
 			form.AddField ("code", (string)jsonNode ["code"]);
 			mCurrentCode = (string)jsonNode ["code"];
 
-			string musicResponse = "{}";
+			string response = "{}";
 
 			if("93c14410b30a0c0eb9ce172d56febd03".Equals(mCurrentCode) || "0793215f0050f4c97ebd3d92a9d1017a".Equals(mCurrentCode))
 			{
-				musicResponse = "{\"response\":\"1\",\"animation\":\"1\",\"message\":\"Congratulation!.\"}";
+				response = "{\"response\":\"1\",\"animation\":\"1\",\"message\":\"Congratulation!.\"}";
 			} 
 			else {
-				musicResponse = "{\"response\":\"1\",\"animation\":\"4\",\"message\":\"Better luck next time.\"}";
+				response = "{\"response\":\"1\",\"animation\":\"4\",\"message\":\"Better luck next time.\"}";
 			}
 
-			JSONNode J = JSON.Parse (musicResponse);  
+			JSONNode J = JSON.Parse (response);  
 			// The result is delivered synchronously inside Execute.
-			mController.SendMessage ("OnJSONAcquired", new MICheckResult (mCurrentCode, musicResponse, J));
+			mController.SendMessage ("OnJSONAcquired", new MICheckResult (mCurrentCode, response, J));
 
 		} else {
 			// With a fresh instance, as CheckWinner creates, the code reported here is empty.
-			string musicResponse = "{\"response\":\"1\",\"animation\":\"4\",\"message\":\"Better luck next time.\"}";
+			string response = "{\"response\":\"1\",\"animation\":\"4\",\"message\":\"Better luck next time.\"}";
 
-			JSONNode J = JSON.Parse (musicResponse); 
-			mController.SendMessage ("OnJSONAcquired", new MICheckResult (mCurrentCode, musicResponse, J));
+			JSONNode J = JSON.Parse (response); 
+			mController.SendMessage ("OnJSONAcquired", new MICheckResult (mCurrentCode, response, J));
 		}
 
 
