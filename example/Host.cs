@@ -1,4 +1,4 @@
-// The start: the host's part around the scripts. It builds the scenes as the Unity scenes hold them,
+// The example host, the part around the scripts: it builds the scenes as the Unity scenes hold them,
 // drives the frames, and plays the camera, the target's tracking and the native app, one command a line.
 using System;
 using System.IO;

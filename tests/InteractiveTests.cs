@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static ScannerTests;
 
-/// <summary>The jobs of the interactive scene, the scene selectors, the keyboard scene and the bridges.</summary>
+/// <summary>What the interactive scene, the scene selectors, the keyboard scene and the bridges do.</summary>
 public class InteractiveTests
 {
     const string Click = "tap 320 240", Left = "tap 100 240", Right = "tap 540 240", NDP = "tap 320 80", Hearts = "tap 320 400";

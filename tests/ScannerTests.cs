@@ -11,7 +11,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of the prize scanner scene, run through the example's scenes and commands.</summary>
+/// <summary>What the prize scanner scene does, run through the example's scenes and commands.</summary>
 public class ScannerTests
 {
     public const string Winner = "93c14410b30a0c0eb9ce172d56febd03";
